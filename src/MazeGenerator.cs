@@ -30,7 +30,7 @@ public class MazeGenerator : MonoBehaviour
 	/// This is indexed by a 4-bit neighbour mask, so every non-wall type that can occur needs an
 	/// entry with at least one prefab.
 	/// </summary>
-	public MageGenerator_MapCellParts[] blockParts = new MageGenerator_MapCellParts[15];
+	public MageGenerator_MapCellParts[] blockParts = new MageGenerator_MapCellParts[16];
 	public UnityScript.Lang.Array mapData = new UnityScript.Lang.Array();
 
     private bool isInitialized = false;
@@ -59,6 +59,7 @@ public class MazeGenerator : MonoBehaviour
 
         // The carve starts at an even cell, and since steps are two cells, carved rooms stay on
         // even coordinates.
+        GetCell(2, 2).fWall = false;
         dig(2, 2);
 
         for (var y = 1; y < sizeY - 1; y++) {

@@ -104,24 +104,34 @@ public class JobTests
 
 	private static bool Open(MazeGenerator maze, int x, int y) => !((MageGenerator_MapCell) ((UnityScript.Lang.Array) maze.mapData[y])[x]).fWall;
 
-	[Fact]
-	public void MazeHasABlockOfItsTypeOnEveryOpenCell() {
-		UnityEngine.Random.InitState(1);
+	[Theory]
+	[InlineData(1), InlineData(3), InlineData(4), InlineData(207)]
+	public void MazeIsATreeWithABlockOfItsTypeOnEveryOpenCell(int seed) {
+		UnityEngine.Random.InitState(seed);
 		var maze = Maze(15);
 		var blocks = Player.All<Transform>().Where(t => t.parent == maze.transform).ToDictionary(t => t.name);
-		var open = 0;
+		int open = 0, links = 0;
 		for (var y = 2; y < 13; y++)
 			for (var x = 2; x < 13; x++) {
 				if (!Open(maze, x, y))
 					continue;
 				open++;
+				if (Open(maze, x + 1, y)) links++;
+				if (Open(maze, x, y + 1)) links++;
 				var type = (Open(maze, x - 1, y) ? 1 : 0) | (Open(maze, x, y + 1) ? 2 : 0) | (Open(maze, x + 1, y) ? 4 : 0) | (Open(maze, x, y - 1) ? 8 : 0);
 				var block = blocks[y + "_" + x + "_type" + type + "_0"];
 				Assert.Equal(new Vector3(100 + (x - 1) * 15, 0, (y - 1) * 15), block.position);
 				Assert.Equal(270, block.eulerAngles.y);
 			}
+		Assert.Equal(links + 1, open);
 		Assert.Equal(open, blocks.Count);
 		Assert.Equal(13 * 13, Printed(maze.OnDrawGizmosSelected).Split('\n').Length - 1);
+	}
+
+	[Fact]
+	public void SmallestMazeHasItsStartRoom() {
+		var maze = Maze(5);
+		Assert.Equal(new[] { "2_2_type0_0" }, Player.All<Transform>().Where(t => t.parent == maze.transform).Select(t => t.name));
 	}
 
 	[Fact]
