@@ -19,9 +19,6 @@ public class GUIWindow : MonoBehaviour
 	}
 	
 	public void WindowFunction (int windowID) {
-		// Called first, so the whole window acts as a drag handle.
-		GUI.DragWindow();
-		
 		toolbarInt = GUI.Toolbar (new Rect(0, windowRect.height - 30, windowRect.width, 30), toolbarInt, toolbarImages, myStyle);
 		
 		if (Event.current.type == EventType.MouseDrag)
@@ -42,6 +39,9 @@ public class GUIWindow : MonoBehaviour
 		// This button sits in the top-right corner and is 100 by 50 pixels.
 		if (GUI.Button(new Rect(windowRect.width - 100, 0, 100, 50), closeicon, myStyle))
 			doWindow = false;
+		
+		// Called last, so the whole window acts as a drag handle and the controls above get their clicks first.
+		GUI.DragWindow();
 	}
 	
 	public void Main()

@@ -256,7 +256,7 @@ namespace UnityEngine
 		public static void DrawWireCube(Vector3 center, Vector3 size) => Console.WriteLine($"gizmo cube at {center} size {size} {color}");
 	}
 
-	public enum EventType { Repaint, MouseDown, MouseUp, MouseDrag }
+	public enum EventType { Repaint, MouseDown, MouseUp, MouseDrag, Used }
 
 	public class Event
 	{
@@ -295,7 +295,10 @@ namespace UnityEngine
 			return window;
 		}
 
+		// A press on the window is taken as the drag's start: the event is used, and controls after this call miss it.
 		public static void DragWindow() {
+			if (Event.current.type == EventType.MouseDown && new Rect(0, 0, window.width, window.height).Contains(Event.current.mousePosition))
+				Event.current.type = EventType.Used;
 			if (Event.current.type == EventType.MouseDrag) {
 				window.x += Event.current.delta.x;
 				window.y += Event.current.delta.y;

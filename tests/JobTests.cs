@@ -82,6 +82,8 @@ public class JobTests
 		Assert.Equal(30, window.windowRect.y);
 		Assert.Equal("", Frame(EventType.MouseUp, 180, 210));
 		Assert.Equal("1 dropped\n", Frame(EventType.MouseUp, 140, 210));
+		Frame(EventType.MouseDown, 140, 210);
+		Assert.Equal(1, window.toolbarInt);
 		Frame(EventType.MouseDown, 280, 50);
 		Assert.False(window.doWindow);
 	}
