@@ -15,6 +15,9 @@ public class Fly : MonoBehaviour
 	
 	public void Start () {
 	    rotation = transform.eulerAngles;
+	    // The engine reads the pitch back in 0..360; an upward pitch such as 350 is -10 for the clamp.
+	    if (rotation.x > 180)
+		rotation.x -= 360;
 	}
 	
 	public void Update () {

@@ -68,8 +68,15 @@ namespace UnityEngine
 
 	public class Transform : Component
 	{
-		public Vector3 position, eulerAngles;
+		public Vector3 position;
 		public Transform parent;
+		private Vector3 angles;
+
+		// Read back in 0..360, as the engine does: -10 reads 350.
+		public Vector3 eulerAngles {
+			get => angles;
+			set => angles = new Vector3((value.x % 360 + 360) % 360, (value.y % 360 + 360) % 360, (value.z % 360 + 360) % 360);
+		}
 
 		// Moves in the object's own space: turned by its pitch (x, positive turns forward down), then its yaw (y).
 		public void Translate(float x, float y, float z) {

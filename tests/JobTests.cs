@@ -37,9 +37,12 @@ public class JobTests
 	public void FlyTurnsMovesInItsOwnSpaceAndHoversOverTheGround() {
 		var fly = Add<Fly>();
 		fly.transform.position = new Vector3(0, 20, 0);
+		var tilted = Add<Fly>();
+		tilted.transform.eulerAngles = new Vector3(-10, 0, 0);
 		Input.SetAxis("Vertical", 1);
 		Frame();
 		Assert.Equal("(0.00, 20.00, 10.00)", fly.transform.position.ToString());
+		Assert.Equal(350, tilted.transform.eulerAngles.x);
 
 		var ground = Add<BoxCollider>();
 		ground.size = new Vector3(100, 4, 100);
