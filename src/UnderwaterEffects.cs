@@ -42,7 +42,8 @@ public class UnderwaterEffects : MonoBehaviour
 	  // The caustic light must carry SequenceCookies, and the underwater surface must carry
 	  // UVScroller; otherwise the lines that disable them will throw.
 	  cookie = (SequenceCookies) causticLight.GetComponent(typeof(SequenceCookies));
-	  UVScroll = (UVScroller) underwaterSurface.GetComponent(typeof(UVScroller));
+	  if (underwaterSurface)
+	  	UVScroll = (UVScroller) underwaterSurface.GetComponent(typeof(UVScroller));
 	
 		// CHECK if underwaterSurface and waterSurface exists are exits
 		if (!waterSurface || !underwaterSurface) {
@@ -54,7 +55,8 @@ public class UnderwaterEffects : MonoBehaviour
 		if (underwaterSurface != null)
 	      		underwaterSurface.enabled = false;
 	  cookie.enabled = false;
-	  UVScroll.enabled = false;
+	  if (underwaterSurface)
+	  	UVScroll.enabled = false;
 			
 	}
 		
