@@ -11,13 +11,13 @@ public class UnderwaterEffects : MonoBehaviour
 	public Color uColor = new Color(1, 1, 1, 1);
 	public float uDensity = 0.05f;
 	private Color aColor = new Color(1, 1, 1, 1);
-	private object aDensity;
+	private float aDensity;
 	public Renderer waterSurface;
 	public Renderer underwaterSurface;
 	public Color underWaterLightColor = new Color(0.1f, 0.1f, 0.1f, 0);
 	public Light sunLight;
 	public Light causticLight;
-	private object underWaterLighting;
+	private Color underWaterLighting;
 	private bool below = false;
 	private SequenceCookies cookie;
 	private UVScroller UVScroll;
@@ -64,10 +64,9 @@ public class UnderwaterEffects : MonoBehaviour
     public void Update() {
 		//if camera is above the water surface and the flag is set, restore the normal settings
 		if (waterLevel < transform.position.y && below) {
-			// The cast is valid because a float was stored in Awake.
-			RenderSettings.fogDensity = (float)aDensity;
+			RenderSettings.fogDensity = aDensity;
 	  	    RenderSettings.fogColor = aColor;
-		    sunLight.color = (Color) underWaterLighting;
+		    sunLight.color = underWaterLighting;
 				
 	  	    below = false;				
 			waterSurface.enabled = true;
