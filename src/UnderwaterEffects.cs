@@ -17,7 +17,7 @@ public class UnderwaterEffects : MonoBehaviour
 	public Color underWaterLightColor = new Color(0.1f, 0.1f, 0.1f, 0);
 	public Light sunLight;
 	public Light causticLight;
-	private Color underWaterLighting;
+	private Color aboveWaterLighting;
 	private bool below = false;
 	private SequenceCookies cookie;
 	private UVScroller UVScroll;
@@ -37,7 +37,7 @@ public class UnderwaterEffects : MonoBehaviour
 	  aDensity = RenderSettings.fogDensity;
 				
 	  causticLight.enabled = false;		//setting up light queue
-	  underWaterLighting = sunLight.color;
+	  aboveWaterLighting = sunLight.color;
 
 	  // The caustic light must carry SequenceCookies, and the underwater surface must carry
 	  // UVScroller; otherwise the lines that disable them will throw.
@@ -66,7 +66,7 @@ public class UnderwaterEffects : MonoBehaviour
 		if (waterLevel < transform.position.y && below) {
 			RenderSettings.fogDensity = aDensity;
 	  	    RenderSettings.fogColor = aColor;
-		    sunLight.color = underWaterLighting;
+		    sunLight.color = aboveWaterLighting;
 				
 	  	    below = false;				
 			waterSurface.enabled = true;
