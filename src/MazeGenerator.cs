@@ -88,9 +88,8 @@ public class MazeGenerator : MonoBehaviour
                     // The -1 offset places cell (1,1) at the transform origin.
                     var blockPos = new Vector3((x - 1) * blockSize.x, 0, (y - 1) * blockSize.y) + transform.position;
                     Transform go = (Transform) UnityEngine.Object.Instantiate(blockParts[type].block[ix], blockPos, Quaternion.identity);
-					var tmpRot = 270;
 					var rot = go.eulerAngles;
-					rot.y = tmpRot;
+					rot.y = 270;
 				    go.eulerAngles = rot;
                     go.name = y + "_" + x + "_type" + type + "_" + ix;
                     go.parent = transform;
