@@ -17,12 +17,12 @@ public class GUIToolbar : MonoBehaviour
 			print(toolbarInt + "  button was clicked");
 			// This assumes a GUIWindow exists in the scene, because a null result here would throw
 			// on the next line.
-			var GUIWindow = (GUIWindow) UnityEngine.Object.FindObjectOfType(typeof(GUIWindow));
+			var window = (GUIWindow) UnityEngine.Object.FindObjectOfType(typeof(GUIWindow));
 			// Only the first toolbar button opens the window, and any other selection closes it.
 			if (toolbarInt == 0)
-				GUIWindow.doWindow = true;
+				window.doWindow = true;
 			else
-				GUIWindow.doWindow = false;
+				window.doWindow = false;
 		}
 	}
 	
